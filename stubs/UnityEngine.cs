@@ -40,7 +40,7 @@ namespace UnityEngine
         public T LoadAsset<T>(string path) where T : Object
         {
             T asset = Activator.CreateInstance<T>();
-            asset.name = archive.GetEntry(path).FullName;
+            asset.name = path;
             return asset;
         }
     }
